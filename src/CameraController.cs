@@ -139,6 +139,12 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
         // Mode 2 stops spawning and the free-mode clock.
         Mode = 2;
 
+        // A new best is saved first, so the best-score text below shows it.
+        if (Score > PlayerPrefs.GetInt("BestScore"))
+        {
+            PlayerPrefs.SetInt("BestScore", Score);
+        }
+
         switch (Application.systemLanguage)
         {
             case SystemLanguage.Russian:
@@ -161,13 +167,6 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
         }
 
         
-
-        // The best-score text above is filled in before the new best is saved, so it shows the
-        // previous best.
-        if (Score > PlayerPrefs.GetInt("BestScore"))
-        {
-            PlayerPrefs.SetInt("BestScore", Score);
-        }
 
 
         // Over is passed to the game-over animator in FixedUpdate.
@@ -311,6 +310,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
     // Update is called once per frame
     void Update()
     {
+        Swipe();
         TextBoostTime.text = "" + CountBoostTime;
         TextBoostEnergy.text = "" + CountBoostEnergy;
         TextBoostRocket.text = "" + CountBoostRocket;

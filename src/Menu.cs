@@ -240,6 +240,8 @@ public class Menu : MonoBehaviour,IRewardedVideoAdListener{
 					StartBoostStar = 0;
 					NumRek = 3;
 					PlayerPrefs.SetString ("sysString", DateTime.Now.ToBinary ().ToString());
+					temp = Convert.ToInt64 (PlayerPrefs.GetString("sysString"));
+					oldDate=DateTime.FromBinary(temp);
 					ImageButRek.sprite = SpriteRek4;
 					TextTime.enabled = true;
 					TextTime10Min.enabled = false;
@@ -408,6 +410,8 @@ public class Menu : MonoBehaviour,IRewardedVideoAdListener{
 				PlayerPrefs.SetInt ("NumRek",3);
 
 				PlayerPrefs.SetString("sysString", System.DateTime.Now.ToBinary().ToString());
+				temp = Convert.ToInt64 (PlayerPrefs.GetString("sysString"));
+				oldDate=DateTime.FromBinary(temp);
 				PlayerPrefs.SetString("sysString2", System.DateTime.Now.ToBinary().ToString());
 				temp2 = Convert.ToInt64 (PlayerPrefs.GetString("sysString2"));
 				oldDate2=DateTime.FromBinary(temp2);
