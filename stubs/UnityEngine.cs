@@ -176,7 +176,7 @@ namespace UnityEngine
         static void Send(List<MonoBehaviour> scripts, string message)
         {
             foreach (var script in scripts)
-                if (script.started && script.enabled && script.gameObject.activeInHierarchy && GameObject.live.Contains(script.gameObject))
+                if (script.started && script.enabled && script.gameObject.activeInHierarchy)
                     script.Send(message);
         }
 
@@ -347,15 +347,17 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Values.Clear();
-            Set(null, null);
+            Save();
         }
 
         static void Set(string key, object value)
         {
-            if (key != null)
-                Values[key] = value;
-            File.WriteAllLines(path, Values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : "string") + "\t" + p.Value));
+            Values[key] = value;
+            Save();
         }
+
+        static void Save() =>
+            File.WriteAllLines(path, Values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : "string") + "\t" + p.Value));
     }
 
     public enum SystemLanguage { English, Russian, Ukrainian }
