@@ -28,7 +28,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
     public GameObject GameOver;
     public GameObject PauseGame;
 
-    public int Score, Stars, Count, MaxCount, Mode, LevelAnim, CountSpawn, Over,StartSwipe,StartSwipe2;
+    public int Score, Stars, Count, MaxCount, Mode, LevelAnim, CountSpawn, Over,StartSwipe,StartSwipe2,StartTap,StartTap2;
     public Text TextScore, TextTime, TextLevel, TextCount,TextScoreOver,TextBestScoreOver,TextTimeOver;
     public Text TextBoostTime, TextBoostEnergy, TextBoostRocket;
     public Text TextKDTimeBoost,TextKDEnergyBoost, TextKDRocketBoost;
@@ -456,11 +456,11 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
 
                 System.Random rng = new System.Random();
 
-                // System.Random.Next(t) returns 0 to t-1, and 0 when t is 0, so the last pass
-                // swaps slot 0 with itself.
+                // System.Random.Next(t + 1) returns 0 to t, so the last pass swaps slot 0 with
+                // itself.
                 for (int t = array.Length - 1; t >= 0; t--)
                 {
-                    int y = rng.Next(t);
+                    int y = rng.Next(t + 1);
                     int variables = array[t];
                     array[t] = array[y];
                     array[y] = variables;
@@ -613,7 +613,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
 
                 for (int t = array.Length - 1; t >= 0; t--)
                 {
-                    int y = rng.Next(t);
+                    int y = rng.Next(t + 1);
                     int variables = array[t];
                     array[t] = array[y];
                     array[y] = variables;
@@ -741,6 +741,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
             {
                 MousePosStart = Input.GetTouch(0).position;
                 StartSwipe = 1;
+                StartTap = StartTap == 2 ? 0 : 1;
                 // A new trail starts at the last known moved position of that finger.
                 EmptyTrail1 = Instantiate(PrefabTrail, new Vector3(vec3.x, vec3.y, 0), Quaternion.identity);
                 
@@ -763,6 +764,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
             {
                 MousePosStart2 = Input.GetTouch(1).position;
                 StartSwipe2 = 1;
+                StartTap2 = StartTap2 == 2 ? 0 : 1;
                 EmptyTrail2 = Instantiate(PrefabTrail, new Vector3(vec32.x, vec32.y, 0), Quaternion.identity);
 
 
@@ -897,13 +899,14 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
             }
         }
 
-        // Taps only act on the Began phase. Tap cubes break here, while swipe cubes only break
-        // through the drag checks above.
+        // Taps act on the Began phase; a touch that began in a frame without a physics step is held
+        // in StartTap (1) by Update for the next step, and 2 tells Update the step has seen it.
+        // Tap cubes break here, while swipe cubes only break through the drag checks above.
         if (Input.touchCount > 0)
         {
-            if (Input.GetTouch(0).phase == TouchPhase.Began)
+            if (Input.GetTouch(0).phase == TouchPhase.Began || StartTap == 1)
             {
-
+                StartTap = Input.GetTouch(0).phase == TouchPhase.Began ? 2 : 0;
                 RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), Vector2.zero);
 
                 if (raycastHit2D.collider != null)
@@ -932,9 +935,9 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
 
         if (Input.touchCount > 1)
         {
-            if (Input.GetTouch(1).phase == TouchPhase.Began)
+            if (Input.GetTouch(1).phase == TouchPhase.Began || StartTap2 == 1)
             {
-
+                StartTap2 = Input.GetTouch(1).phase == TouchPhase.Began ? 2 : 0;
                 RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.GetTouch(1).position), Vector2.zero);
 
                 if (raycastHit2D.collider != null)
@@ -1005,6 +1008,8 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                 Over = 0;
                 LevelAnim = 1;
                 Count = 0;
+                cs_s = 0;
+                stops_s = 0;
                 break;
             case 1:
                 CountSpawn = 0;

@@ -232,7 +232,7 @@ public class Menu : MonoBehaviour,IRewardedVideoAdListener{
 				// Shows what is left of the 10-minute wait; for example, 3 min 20 s elapsed shows
 				// 6:39.
 				TextTime10Min.text=string.Empty+(9-difference2.Minutes)+":"+(59-difference2.Seconds);
-				if (difference2.Minutes >= 9 && difference2.Seconds >= 59) {
+				if (difference2.TotalSeconds >= 599) {
 					PlayerPrefs.SetInt ("StartBoostStar", 0);
 					// When the wait ends here, the chain jumps to 3 and the 8-hour cooldown starts
 					// from now.
@@ -251,7 +251,7 @@ public class Menu : MonoBehaviour,IRewardedVideoAdListener{
 			if (NumRek == 3) {
 				currentDate2=DateTime.Now;
 				difference2 = currentDate2.Subtract(oldDate2);
-				if (difference2.Minutes >= 9 && difference2.Seconds >= 59) {
+				if (difference2.TotalSeconds >= 599) {
 					PlayerPrefs.SetInt ("StartBoostStar", 0);
 					StartBoostStar = 0;
 				}
@@ -285,9 +285,10 @@ public class Menu : MonoBehaviour,IRewardedVideoAdListener{
 	//AD-----------------------
 	public void OnReward()
 	{
-		// The state below advances right away, whatever the ad outcome.
+		// A shown video steps the chain in onRewardedVideoFinished; when none can be shown, the
+		// state below advances right away.
 		if (PlayerPrefs.GetInt ("NumRek") != 3) {
-			Appodeal.show (128);//128- reward
+			if (Appodeal.show (128)) return;//128- reward
 		}
 		int NumC = 0;
 		// Each call moves NumRek one step: 0 to 1, 1 to 2, 2 to 3. NumC keeps it to one step per

@@ -1,6 +1,7 @@
 // Stand-in for the Appodeal ad SDK (AppodealAds.Unity.Api): no ad network is reached. show and hide
-// print what the network would put on screen; a rewarded video reports shown, finished and closed to
-// the registered listener on the next frame, as the SDK does after the call has returned.
+// print what the network would put on screen, and show answers that the ad is shown; a rewarded
+// video reports shown, finished and closed to the registered listener on the next frame, as the SDK
+// does after the call has returned.
 using AppodealAds.Unity.Common;
 using UnityEngine;
 
@@ -25,7 +26,7 @@ namespace AppodealAds.Unity.Api
 
         public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) => rewardedVideoListener = listener;
 
-        public static void show(int adTypes)
+        public static bool show(int adTypes)
         {
             switch (adTypes)
             {
@@ -40,13 +41,14 @@ namespace AppodealAds.Unity.Api
                     new GameObject("RewardedVideo").AddComponent<RewardedVideo>();
                     break;
             }
+            return true;
         }
 
         public static void hide(int adTypes) => Debug.Log("ad: banner hidden");
 
         class RewardedVideo : MonoBehaviour
         {
-            void Update()
+            void Start()
             {
                 rewardedVideoListener.onRewardedVideoShown();
                 rewardedVideoListener.onRewardedVideoFinished(1, "reward");

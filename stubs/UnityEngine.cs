@@ -128,7 +128,9 @@ namespace UnityEngine
     /// <summary>The frame loop that Unity's player runs; the start and the tests call Frame.</summary>
     public static class Engine
     {
-        public const float frameTime = 0.02f;
+        public static float frameTime = 0.02f;
+        const float fixedStep = 0.02f;
+        static float fixedTime;
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static string sceneName;
         internal static string sceneToLoad;
@@ -156,7 +158,7 @@ namespace UnityEngine
                 script.Send("Start");
             }
             Time.deltaTime = frameTime * Time.timeScale;
-            if (Time.timeScale > 0)
+            for (fixedTime += Time.deltaTime; fixedTime >= fixedStep; fixedTime -= fixedStep)
             {
                 Send(scripts, "FixedUpdate");
                 Triggers();

@@ -80,6 +80,22 @@ public class GameTests : SceneTest
     }
 
     [Fact]
+    public void TapsAreSeenWhenFramesOutrunThePhysicsSteps()
+    {
+        Play();
+        Engine.frameTime = 0.01f;
+        Assert.True(PlayUntil(() => Tagged("IceCube").Count(Ice) >= 2));
+        foreach (var star in Tagged("Star"))
+            UnityEngine.Object.Destroy(star);
+        foreach (var cube in Tagged("IceCube").Take(2))
+        {
+            TapOn(cube);
+            Engine.Frame();
+            Assert.False(Ice(cube));
+        }
+    }
+
+    [Fact]
     public void SpheresFromLevelThreeBreakOnlyUnderASwipeThatLeavesATrail()
     {
         var game = Play();

@@ -142,6 +142,8 @@ public class MenuTests : SceneTest
     {
         Load("Menu");
         Assert.Contains("ad: rewarded video shown", Output(() => Click("Reward")));
+        Assert.Equal((1, 1, "rek2", "9:59"), (PlayerPrefs.GetInt("NumRek"), PlayerPrefs.GetInt("StartBoostStar"), Sprite("Reward"), Shown("WaitTimer")));
+        Click("Reward");
         Assert.Equal((2, 1, "rek3", "9:59"), (PlayerPrefs.GetInt("NumRek"), PlayerPrefs.GetInt("StartBoostStar"), Sprite("Reward"), Shown("WaitTimer")));
 
         Click("Reward");
@@ -166,6 +168,12 @@ public class MenuTests : SceneTest
         Load("Menu");
         Assert.Equal((0, "rek1"), (PlayerPrefs.GetInt("NumRek"), Sprite("Reward")));
         Assert.Null(Shown("RewardTimer"));
+
+        PlayerPrefs.SetInt("NumRek", 1);
+        PlayerPrefs.SetInt("StartBoostStar", 1);
+        PlayerPrefs.SetString("sysString2", Ago(65 * 60 + 30));
+        Load("Menu");
+        Assert.Equal((3, 0), (PlayerPrefs.GetInt("NumRek"), PlayerPrefs.GetInt("StartBoostStar")));
     }
 
     [Fact]

@@ -20,6 +20,7 @@ public abstract class SceneTest
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.txt");
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
+        Engine.frameTime = 0.02f;
         AudioListener.volume = 1;
         Input.touches = new Touch[0];
         Store.AnswerPaid(false);
