@@ -211,7 +211,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                 PlayerPrefs.SetInt("StarsOne", _StarsOne);
                 Appodeal.hide(Appodeal.BANNER);
                 Time.timeScale = 1;
-                Appodeal.show(3);
+                Appodeal.show(Appodeal.INTERSTITIAL);
                 Destroy(GameObject.FindWithTag("Music"));
                 SceneManager.LoadScene("Menu");
                 break;

@@ -288,7 +288,7 @@ public class Menu : MonoBehaviour,IRewardedVideoAdListener{
 		// A shown video steps the chain in onRewardedVideoFinished; when none can be shown, the
 		// state below advances right away.
 		if (PlayerPrefs.GetInt ("NumRek") != 3) {
-			if (Appodeal.show (128)) return;//128- reward
+			if (Appodeal.show (Appodeal.REWARDED_VIDEO)) return;
 		}
 		int NumC = 0;
 		// Each call moves NumRek one step: 0 to 1, 1 to 2, 2 to 3. NumC keeps it to one step per
