@@ -842,7 +842,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
 
                             // A raycast with zero direction acts as a point query for the collider
                             // under the finger.
-                            RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), Vector2.zero);
+                            RaycastHit2D raycastHit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), Vector2.zero);
 
                             if (raycastHit2D.collider != null)
                             {
@@ -878,7 +878,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                         if (Vector2.Distance(MousePosStart2, Input.GetTouch(1).position) > 0.6f)
                         {
 
-                            RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.GetTouch(1).position), Vector2.zero);
+                            RaycastHit2D raycastHit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(1).position), Vector2.zero);
 
                             if (raycastHit2D.collider != null)
                             {
@@ -907,7 +907,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
             if (Input.GetTouch(0).phase == TouchPhase.Began || StartTap == 1)
             {
                 StartTap = Input.GetTouch(0).phase == TouchPhase.Began ? 2 : 0;
-                RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), Vector2.zero);
+                RaycastHit2D raycastHit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), Vector2.zero);
 
                 if (raycastHit2D.collider != null)
                 {
@@ -938,7 +938,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
             if (Input.GetTouch(1).phase == TouchPhase.Began || StartTap2 == 1)
             {
                 StartTap2 = Input.GetTouch(1).phase == TouchPhase.Began ? 2 : 0;
-                RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.GetTouch(1).position), Vector2.zero);
+                RaycastHit2D raycastHit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(1).position), Vector2.zero);
 
                 if (raycastHit2D.collider != null)
                 {
