@@ -275,27 +275,27 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
             ImageRocketBoost.color = new Color(1f, 1f, 1f, 0.5f);
             // Rocket breaks at most 4 tap cubes and 3 swipe cubes, in the order
             // FindGameObjectsWithTag returns them.
-            int vals = 0;
+            int broken = 0;
             GameObject[] HiddenObjects = GameObject.FindGameObjectsWithTag("IceCube");
             foreach (GameObject s in HiddenObjects)
             {
-                if (vals < 4)
+                if (broken < 4)
                 {
                     s.GetComponent<IceCube>().OnSlomThis();
-                    vals++;
+                    broken++;
                 }
           
             }
 
-            vals = 0;
+            broken = 0;
 
             GameObject[] HiddenObjects2 = GameObject.FindGameObjectsWithTag("IceCubeSwipe");
             foreach (GameObject s in HiddenObjects2)
             {
-                if (vals < 3)
+                if (broken < 3)
                 {
                     s.GetComponent<IceCube>().OnSlomThis();
-                    vals++;
+                    broken++;
                 }
             }
 
@@ -445,25 +445,25 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                 // Builds a shuffled order of six spawn slots so cubes spawned in one tick use
                 // different slots; PosSpawns needs at least six entries, since every value 0 to 5
                 // can be used as an index.
-                int[] array = new int[6];
+                int[] slots = new int[6];
                 int PosSpawn = 0;
-                int CountAwn = 0;
+                int NextSlot = 0;
 
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < slots.Length; i++)
                 {
-                    array[i] = i;
+                    slots[i] = i;
                 }
 
                 System.Random rng = new System.Random();
 
                 // System.Random.Next(t + 1) returns 0 to t, so the last pass swaps slot 0 with
                 // itself.
-                for (int t = array.Length - 1; t >= 0; t--)
+                for (int t = slots.Length - 1; t >= 0; t--)
                 {
                     int y = rng.Next(t + 1);
-                    int variables = array[t];
-                    array[t] = array[y];
-                    array[y] = variables;
+                    int slot = slots[t];
+                    slots[t] = slots[y];
+                    slots[y] = slot;
                 }
 
 
@@ -479,7 +479,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
 
                     if (TypeCube == 0)
                     {
-                        newIceCube = Instantiate(PrefabIceCubeSwipe, new Vector2(PosSpawns[array[CountAwn]].position.x, PosSpawns[array[CountAwn]].position.y), Quaternion.identity);
+                        newIceCube = Instantiate(PrefabIceCubeSwipe, new Vector2(PosSpawns[slots[NextSlot]].position.x, PosSpawns[slots[NextSlot]].position.y), Quaternion.identity);
                         // Number and both sprite lookups share one index below MaxRand, so every
                         // sprite array needs at least MaxRand entries.
                         int random = UnityEngine.Random.Range(0, MaxRand);
@@ -491,7 +491,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                     }
                     else
                     {
-                        newIceCube = Instantiate(PrefabIceCube, new Vector2(PosSpawns[array[CountAwn]].position.x, PosSpawns[array[CountAwn]].position.y), Quaternion.identity);
+                        newIceCube = Instantiate(PrefabIceCube, new Vector2(PosSpawns[slots[NextSlot]].position.x, PosSpawns[slots[NextSlot]].position.y), Quaternion.identity);
                         int random = UnityEngine.Random.Range(0, MaxRand);
                         newIceCube.GetComponent<IceCube>().Number = random;
                         newIceCube.GetComponent<IceCube>().SpriteIce = SpritesIce[random];
@@ -598,25 +598,25 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
 
                 tm2 += Time.deltaTime;
 
-                // Same six-slot shuffle as free mode; CountAwn moves through it and stays below 3,
+                // Same six-slot shuffle as free mode; NextSlot moves through it and stays below 3,
                 // because at most three cubes spawn per tick.
-                int[] array = new int[6];
+                int[] slots = new int[6];
                 int PosSpawn = 0;
-                int CountAwn = 0;
+                int NextSlot = 0;
 
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < slots.Length; i++)
                 {
-                    array[i] = i;
+                    slots[i] = i;
                 }
 
                 System.Random rng = new System.Random();
 
-                for (int t = array.Length - 1; t >= 0; t--)
+                for (int t = slots.Length - 1; t >= 0; t--)
                 {
                     int y = rng.Next(t + 1);
-                    int variables = array[t];
-                    array[t] = array[y];
-                    array[y] = variables;
+                    int slot = slots[t];
+                    slots[t] = slots[y];
+                    slots[y] = slot;
                 }
 
 
@@ -642,12 +642,12 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                             {
                                 // Stars spawn at a random x across the top of the field, not at a
                                 // spawn slot.
-                                GameObject newIceCube2 = Instantiate(PrefabStar, new Vector2(UnityEngine.Random.Range(-2.362f, 2.36f), 5.493f), Quaternion.identity);
+                                GameObject newStar = Instantiate(PrefabStar, new Vector2(UnityEngine.Random.Range(-2.362f, 2.36f), 5.493f), Quaternion.identity);
                                 int random = UnityEngine.Random.Range(0, MaxRand);
-                                newIceCube2.GetComponent<Star>().Number = random;
+                                newStar.GetComponent<Star>().Number = random;
 
-                                newIceCube2.GetComponent<Star>().Speed = MaxSpeed;
-                                newIceCube2.GetComponent<Star>()._CameraController = GetComponent<CameraController>();
+                                newStar.GetComponent<Star>().Speed = MaxSpeed;
+                                newStar.GetComponent<Star>()._CameraController = GetComponent<CameraController>();
                                 stops_s = 1;
                             }
 
@@ -657,7 +657,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                             // four is a swipe cube.
                             if (LevelNum <= 2)
                             {
-                                newIceCube = Instantiate(PrefabIceCube, new Vector2(PosSpawns[array[CountAwn]].position.x, PosSpawns[array[CountAwn]].position.y), Quaternion.identity);
+                                newIceCube = Instantiate(PrefabIceCube, new Vector2(PosSpawns[slots[NextSlot]].position.x, PosSpawns[slots[NextSlot]].position.y), Quaternion.identity);
                                 int random = UnityEngine.Random.Range(0, MaxRand);
                                 newIceCube.GetComponent<IceCube>().Number = random;
                                 newIceCube.GetComponent<IceCube>().SpriteIce = SpritesIce[random];
@@ -667,11 +667,11 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                             }
                             else
                             {
-                                int futs = UnityEngine.Random.Range(0, 4);
+                                int TypeCube = UnityEngine.Random.Range(0, 4);
 
-                                if (futs == 0)
+                                if (TypeCube == 0)
                                 {
-                                    newIceCube = Instantiate(PrefabIceCubeSwipe, new Vector2(PosSpawns[array[CountAwn]].position.x, PosSpawns[array[CountAwn]].position.y), Quaternion.identity);
+                                    newIceCube = Instantiate(PrefabIceCubeSwipe, new Vector2(PosSpawns[slots[NextSlot]].position.x, PosSpawns[slots[NextSlot]].position.y), Quaternion.identity);
                                     int random = UnityEngine.Random.Range(0, MaxRand);
                                     newIceCube.GetComponent<IceCube>().Number = random;
                                     newIceCube.GetComponent<IceCube>().SpriteIce = SpriteIceSphere[random];
@@ -681,7 +681,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
                                 }
                                 else
                                 {
-                                    newIceCube = Instantiate(PrefabIceCube, new Vector2(PosSpawns[array[CountAwn]].position.x, PosSpawns[array[CountAwn]].position.y), Quaternion.identity);
+                                    newIceCube = Instantiate(PrefabIceCube, new Vector2(PosSpawns[slots[NextSlot]].position.x, PosSpawns[slots[NextSlot]].position.y), Quaternion.identity);
                                     int random = UnityEngine.Random.Range(0, MaxRand);
                                     newIceCube.GetComponent<IceCube>().Number = random;
                                     newIceCube.GetComponent<IceCube>().SpriteIce = SpritesIce[random];
@@ -693,7 +693,7 @@ public class CameraController : MonoBehaviour, IRewardedVideoAdListener
 
                             CountSpawn++;
 
-                            CountAwn++;
+                            NextSlot++;
                         } else
                         {
                             // Setting S to the loop limit ends the loop early once the quota is
